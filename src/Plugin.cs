@@ -48,7 +48,7 @@ namespace GTFOyuanshenmod
                     FileName = GENSHIN_DOWNLOAD_URL,
                     UseShellExecute = true
                 };
-                Process.Start(psi);
+                Process.Start(psi)?.Dispose();
             }
             catch (Exception ex)
             {
